@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using WelbeVel;
+
+public class GetFreeCointButton : MonoBehaviour, IPointerClickHandler
+{
+    private static System.Action acr;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        WelbeVel.Singleton<VideoAdHandler>.instance.ShowAdvertisement(delegate
+        {
+            WelbeVel.Singleton<GameData>.instance.totalCoins += 1;
+        });
+    }
+}

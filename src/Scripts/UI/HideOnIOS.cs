@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class HideOnIOS : MonoBehaviour
+{
+    public HideOnIOS()
+    {
+
+    }
+
+    private void Start()
+    {
+        Validate();
+    }
+
+    private void OnEnable()
+    {
+        Validate();
+    }
+
+    private void Validate()
+    {
+        
+    }
+}

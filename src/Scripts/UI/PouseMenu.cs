@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PouseMenu : MonoBehaviour , IMenuActive
+{
+    public Objectives objectives;
+
+    public void MenuActive()
+    {
+        objectives.SetObjectives();
+    }
+}
