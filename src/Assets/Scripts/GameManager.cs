@@ -2,7 +2,6 @@ using Chronos;
 using UnityEngine;
 using WelbeVel.Menus;
 using WelbeVel;
-using WelbeVel.AxisCarController;
 
 public class GameManager : MonoBehaviour {
   [Header("Rewind")]

@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using WelbeVel.Serialize;
 using WelbeVel;
+using WelbeVel.Menus;
 
 public class LevelManager : Singleton<LevelManager> {
   [System.Serializable]

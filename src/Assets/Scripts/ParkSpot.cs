@@ -1,5 +1,4 @@
 using UnityEngine;
-using Tools.Colors;
 
 public class ParkSpot : MonoBehaviour {
     public Color active;

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine.UI;
 using WelbeVel;
 using WelbeVel.Serialize;
-using WelbeVel.Ads;
 using DG.Tweening;
 
 public class ParkTimer : MonoBehaviour {

@@ -2,7 +2,6 @@ using WelbeVel.IAP;
 using UnityEngine;
 using DG.Tweening;
 using WelbeVel;
-using WelbeVel.Ads;
 using UnityEngine.Purchasing;
 using WelbeVel.Menus;
 
@@ -15,7 +14,7 @@ public class IAPManagers : vg_IAPManagers
     {
         base.FailPurchaseProduct(errorMessage, product);
         
-        MenuManager.instance.MessageBox(errorMessage);
+        MenuManager.instance.MessageBox(errorMessage, MessageType.Default);
     }
     protected override void ProductPurchase(IAPProduct product)
     {

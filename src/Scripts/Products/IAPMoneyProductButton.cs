@@ -1,6 +1,5 @@
 using WelbeVel.IAP;
 using WelbeVel;
-using WelbeVel.Ads;
 using UnityEngine.Purchasing;
 using WelbeVel.Menus;
 using UnityEngine.UI;

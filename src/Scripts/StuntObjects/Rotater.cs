@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Rotator : MonoBehaviour {
+public class ObjectRotator : MonoBehaviour {
 
 	//The pivot
 	public GameObject pivot;
@@ -8,6 +8,11 @@ public class Rotator : MonoBehaviour {
 
 	
 	void Start () {
+	}
+
+	public void SetSpeed(float speed)
+	{
+		rotateSpeed = speed;
 	}
 	
 	

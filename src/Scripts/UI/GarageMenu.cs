@@ -285,7 +285,7 @@ public class GarageMenu : MonoBehaviour, IMenuActive
         {
             GameData.instance.AddMoney(-shopItem.softCost);
             GameData.instance.purchasedCars.Add(value);
-            AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyACar);
+            AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.BuyACar, 1);
 
             AudioManager.instance.PlayOneShot(buySound);
 

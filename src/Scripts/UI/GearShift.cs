@@ -111,7 +111,7 @@ public class GearShift : MonoBehaviour
         if (ccd != null && ccd.inputGear != value)
         {
             ccd.inputGear = value;
-            AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.SwitchGear);
+            AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.SwitchGear, 1);
         }
     }
 }

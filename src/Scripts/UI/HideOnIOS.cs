@@ -19,6 +19,7 @@ public class HideOnIOS : MonoBehaviour
 
     private void Validate()
     {
-        
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+            gameObject.SetActive(false);
     }
 }

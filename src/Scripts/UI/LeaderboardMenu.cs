@@ -53,7 +53,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
 
     private void ShowMessage(string message)
     {
-        MenuState state = MenuManager.instance.OpenMenu(failToConnectMenu,false,true);
+        MenuManager.Menu state = MenuManager.instance.OpenMenu(failToConnectMenu,false,true);
 
         MessageMenu messageMenu = state.menu.GetComponent<MessageMenu>();
         messageMenu.message = message;

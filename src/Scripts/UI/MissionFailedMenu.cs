@@ -16,7 +16,7 @@ public class MissionFailedMenu : MonoBehaviour , IMenuActive
 
         objectives.SetObjectives();
 
-        if (GameData.instance.totalCoins - 1 >= 0)
+        if (GameData.instance.totalCoins - 1 < 0)
         {
             rewind.gameObject.SetActive(false);
             watchAdrewind.gameObject.SetActive(true);

@@ -185,6 +185,8 @@ public class AchievementsManager : Singleton<AchievementsManager>
 	}
 	void HandleAchievement(Achievement achievement, int points, bool overwrite = false)
 	{
+		double percent = 100.0 * achievement.points / Mathf.Max(achievement.endPoints - achievement.startPoints, 1);
+		Social.ReportProgress(Singleton<SocialManager>.instance.GetAchievementID(achievement.GlobalID), percent, null);
 	}
 	void OnSceneChanged(string sceneName)
 	{

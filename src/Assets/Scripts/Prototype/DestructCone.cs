@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using UnityStandardAssets.ImageEffects;
 
 public class DestructCone : Destructible
 {

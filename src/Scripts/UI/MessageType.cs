@@ -1,0 +1,9 @@
+namespace WelbeVel.Menus
+{
+    public enum MessageType
+    {
+        Default,
+        RateMe,
+        YESNO
+    }
+}
