@@ -34,8 +34,10 @@ public class AxisCarController : MonoBehaviour
         drivetrain.throttle = throttle;
         float direction = inputGear == 3 ? 1 : inputGear == 1 ? -1 : 0;
         float topSpeed = drivetrain.maxTorque / 10;
-        speed += direction * throttle * (drivetrain.maxTorque / 20) * dt;
-        speed = Mathf.Clamp(speed, -topSpeed, topSpeed);
+        if (direction != 0 && speed * direction < topSpeed)
+            speed = direction * Mathf.Min(speed * direction + throttle * (drivetrain.maxTorque / 20) * dt, topSpeed);
+        if (Math.Abs(speed) > topSpeed) // pushed faster than the engine goes: it slows back down
+            speed = Mathf.Sign(speed) * Mathf.Min(Math.Abs(speed) - (Math.Abs(speed) - topSpeed) * dt, topSpeed * 3);
         float braking = (brake > 0 ? brake * (axles == null ? 100 : axles.frontAxle.brakeFrictionTorque) / 10 : 0) + (throttle == 0 ? 1 : 0);
         if (inputGear == 0) braking += 100;
         speed = Math.Abs(speed) <= braking * dt ? 0 : speed - Mathf.Sign(speed) * braking * dt;

@@ -297,8 +297,14 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField)) || Engine(f)) && !f.IsNotSerialized && !f.IsInitOnly && Serializable(f.FieldType))
                         yield return f;
+        }
+
+        // The engine's own components keep their state in properties, which Unity serializes too.
+        static bool Engine(FieldInfo f)
+        {
+            return f.DeclaringType.Assembly == typeof(Object).Assembly && f.Name.EndsWith("k__BackingField");
         }
 
         static bool Serializable(Type t)

@@ -128,7 +128,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-        float _value;
+        [SerializeField] float _value;
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1;
@@ -151,7 +151,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        bool _isOn = true;
+        [SerializeField] bool _isOn = true;
         public bool isOn
         {
             get { return _isOn; }
