@@ -1,0 +1,86 @@
+using System.Linq;
+using UnityEngine;
+using WelbeVel;
+using Xunit;
+
+// The engine rules the game rests on: singletons, state machines, scene loads and saved data.
+public class EngineTests : GameTest
+{
+    [Fact]
+    public void SingletonKeepsTheFirstInstanceAcrossScenesAndFindsSubclasses()
+    {
+        GameData first = GameData.instance;
+        var copy = new GameObject("Copy").AddComponent<GameData>();
+        Engine.Frame(Host.FrameTime);
+        Assert.True(copy == null);
+        Do("wait 3");
+        Assert.Equal("MainMenu", Engine.SceneName);
+        Assert.Same(first, GameData.instance);
+        Assert.IsType<IAPManagers>(Singleton<WelbeVel.IAP.vg_IAPManagers>.instance);
+        Assert.Single(Object.FindObjectsOfType<LevelManager>());
+    }
+
+    [Fact]
+    public void InitializationShowsTheLogoThenLoadsTheMenu()
+    {
+        var slider = GameObject.Find("Loading").GetComponent<UnityEngine.UI.Slider>();
+        Do("wait 0.5");
+        Assert.InRange(slider.value, 0.2f, 0.4f);
+        Assert.Equal("Init", Engine.SceneName);
+        Do("wait 2");
+        Assert.Equal("MainMenu", Engine.SceneName);
+        Assert.True(Social.localUser.authenticated);
+    }
+
+    [Fact]
+    public void GameStateMachineRunsStartUpThenPlayAndDefersARewind()
+    {
+        Do("wait 3");
+        StartMission(1);
+        GameManager gm = GameManager.instance;
+        Assert.Equal(GameManager.GameState.GameInProgress, gm.state.currentState);
+        Assert.False(gm.currentCar.carRigidbody.isKinematic);
+        Do("wait 5");
+        gm.state.SetState(GameManager.GameState.GameRewind, false);
+        Assert.Equal(GameManager.GameState.GameInProgress, gm.state.currentState);
+        Engine.Frame(Host.FrameTime);
+        Assert.Equal(GameManager.GameState.GameRewind, gm.state.currentState);
+        Assert.True(gm.currentCar.carRigidbody.isKinematic);
+        Do("wait 1");
+        Assert.InRange(GameHud.instance.timerUI.time, 59, 60);
+        Assert.Equal(GameManager.GameState.GameStartUp, gm.state.currentState);
+    }
+
+    [Fact]
+    public void LoadingScreenReportsTheSceneAndIgnoresASecondLoad()
+    {
+        Do("wait 3");
+        string changed = null;
+        LoadingScreen.instance.onSceneChanged += s => changed = s;
+        LoadingScreen.instance.Load("BonusLevel");
+        LoadingScreen.instance.Load("ParkingGame");
+        Do("wait 1");
+        Assert.Equal("BonusLevel", Engine.SceneName);
+        Assert.Equal("BonusLevel", changed);
+    }
+
+    [Fact]
+    public void ProgressIsSavedAndLoadedAcrossAFreshStart()
+    {
+        Do("wait 3");
+        GameData.instance.AddMoney(1500);
+        GameData.instance.purchasedCars.Add(1);
+        GameData.instance.SetCar(1);
+        GameData.instance.Save();
+        LevelManager.instance.CompleteMission(0, 0, 10, 50);
+
+        Restart(data);
+        Do("wait 3");
+        Assert.Equal("1,500", Shown("text Money"));
+        Assert.Equal(1, GameData.instance.currentCarNumber);
+        Assert.Contains(1, GameData.instance.purchasedCars);
+        Assert.True(LevelManager.instance.levelRecords[0].missionRecord[1].interactable);
+        Do("click PlayButton");
+        Assert.Equal("", Shown("button Mission2"));
+    }
+}
