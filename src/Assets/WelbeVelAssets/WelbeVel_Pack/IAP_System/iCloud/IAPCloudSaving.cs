@@ -205,7 +205,7 @@ namespace WelbeVel.iCloud
                 if (type == typeof(Dictionary<string, int>) ||
                     type == typeof(KeyValuePair<string, int>) ||
                     type == typeof(KeyValuePair<string, int>[]) ||
-                    type == EqualityComparer<string>.Default.GetType() ||
+                    (typeof(IEqualityComparer<string>).IsAssignableFrom(type) && type.Assembly == typeof(string).Assembly) ||
                     type == typeof(string) ||
                     type == typeof(int))
                 {
