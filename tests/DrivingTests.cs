@@ -20,6 +20,10 @@ public class DrivingTests : GameTest
         Assert.Equal("500", Shown("text Reward"));
         Assert.StartsWith("Waypoint: 1: 00:0", Shown("text Waypoint1"));
         Assert.StartsWith("Waypoint: 2: 00:0", Shown("text Waypoint2"));
+        Do("click CompletedMainMenu", "wait 1");
+        Assert.Equal("500", Shown("text Money"));
+        Do("click PlayButton");
+        Assert.Equal("", Shown("button Mission2"));
     }
 
     [Fact]

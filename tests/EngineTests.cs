@@ -30,6 +30,10 @@ public class EngineTests : GameTest
         Do("wait 2");
         Assert.Equal("MainMenu", Engine.SceneName);
         Assert.True(Social.localUser.authenticated);
+        Assert.Equal("Main", Shown("menu"));
+        Assert.Equal("0", Shown("text Money"));
+        Assert.Equal("5", Shown("text Coins"));
+        Assert.Equal("Main", Shown("text MenuTitle"));
     }
 
     [Fact]

@@ -24,6 +24,8 @@ public class ServiceTests : GameTest
         Assert.Equal("1,000", Shown("text Money"));
         Assert.True(GameData.instance.noAds);
         Assert.False(LoadingScreen.instance.EnableAd);
+        Do("click MessageOk", "click BuyRewinds", "wait 0.2");
+        Assert.Equal("10", Shown("text Coins"));
 
         Restart(Directory.CreateTempSubdirectory("game-data").FullName);
         Do("wait 3");

@@ -15,7 +15,7 @@ namespace UnityEngine.Advertisements
     {
         /// <summary>For tests: what the next ads report.</summary>
         internal static ShowResult result = ShowResult.Finished;
-        internal static void Reset() { result = ShowResult.Finished; }
+        internal static void Reset() { result = ShowResult.Finished; AdmobAd.Instance().bannerShown = false; }
 
         public static bool IsReady() { return true; }
         public static void Show(string placementId, ShowOptions showOptions)
@@ -36,7 +36,7 @@ public class AdmobAd
     public static AdmobAd Instance() { return instance; }
 
     /// <summary>Whether a banner is shown now.</summary>
-    public bool bannerShown { get; private set; }
+    public bool bannerShown { get; internal set; }
     public void LoadBannerAd(BannerAdType adType, AdLayout adLayout) { bannerShown = true; Console.WriteLine("ad: banner shown"); }
     public void DestroyBannerAd() { if (bannerShown) Console.WriteLine("ad: banner hidden"); bannerShown = false; }
 }
