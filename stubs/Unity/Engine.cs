@@ -236,7 +236,6 @@ namespace UnityEngine
             if (done || lastFrame == Engine.frameCount) return;
             lastFrame = Engine.frameCount;
             if (waitingFor is WaitForSeconds) { waitLeft -= Time.deltaTime; if (waitLeft > 0) return; }
-            if (waitingFor is Coroutine other && !other.done) return;
             waitingFor = null;
             while (stack.Count > 0)
             {
