@@ -138,14 +138,15 @@ public static class Scenes
                 Achievement("gear", AchievementsManager.AchievementsType.SwitchGear, "Gearhead", "Switch gear", 100),
                 Achievement("win", AchievementsManager.AchievementsType.Win, "Winner", "Finish a mission", 200),
                 Achievement("buy", AchievementsManager.AchievementsType.BuyACar, "Collector", "Buy a car", 300),
-                Achievement("rewind", AchievementsManager.AchievementsType.RewindTime, "Time traveller", "Rewind time", 100)
+                Achievement("rewind", AchievementsManager.AchievementsType.RewindTime, "Time traveller", "Rewind time", 100),
+                Achievement("share", AchievementsManager.AchievementsType.FacebookShare, "Sharer", "Share the game", 100)
             };
         });
         managers.Add<AudioManager>(a => a.masterMixer = new AudioMixer("Music", "FX", "Voice"));
         managers.Add<SocialManager>(s =>
         {
             s.LeaderBoards = new List<LeaderBoard> { Board("level0", "board_level0"), Board("level1", "board_level1") };
-            s.achievementBoard = new[] { "settings", "gear", "win", "buy", "rewind" }.Select(id => Board(id, "achievement_" + id)).ToList();
+            s.achievementBoard = new[] { "settings", "gear", "win", "buy", "rewind", "share" }.Select(id => Board(id, "achievement_" + id)).ToList();
         });
         managers.AddComponent<LoadingScreen>();
         managers.Add<IAPManagers>(m =>
@@ -237,7 +238,7 @@ public static class Scenes
         day.highlight = Image("DailyDayHighlight", day.transform);
         Button("DailyRewardButton", main, () => { daily.AddMoney(500); day.SetTextDone(); });
         Button("FacebookButton", main).gameObject.AddComponent<SocialButton>().socalType = SocialButton.SocalType.Facebook;
-        Button("RateButton", main).gameObject.AddComponent<SocialButton>().socalType = SocialButton.SocalType.RateMe;
+        Button("RateButton", main).gameObject.Add<SocialButton>(b => { b.socalType = SocialButton.SocalType.RateMe; b.AndroidGameID = "com.welbevel.carparking"; });
 
         // 1 Missions
         Transform missions = Menu(menus, "Missions", 1, canvas);

@@ -145,8 +145,13 @@ public class JobTests : GameTest
         Do("click NoMoneyClose", "click GarageBack");
         StartMission(1);
         Assert.Equal("Truck(Clone)", GameManager.instance.currentCar.name);
-        Assert.NotNull(GameObject.Find("Trailer(Clone)"));
+        Transform trailer = GameObject.Find("Trailer(Clone)").transform;
         Assert.Equal(102, GameManager.instance.currentCar.drivetrain.maxTorque);
+        Assert.False((bool)typeof(CarPlayer).GetField("gotDamage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameManager.instance.currentCar));
+        Vector3 hitch = trailer.position - GameManager.instance.currentCar.transform.position;
+        Do("down Gas", "wait 2");
+        Assert.True(trailer.position.z > 5);
+        Assert.Equal(hitch, trailer.position - GameManager.instance.currentCar.transform.position);
     }
 
     [Fact]
@@ -330,6 +335,14 @@ public class JobTests : GameTest
         car.transform.rotation = Quaternion.Euler(0, 0, 180);
         Do("wait 2.5");
         Assert.True(Vector3.Dot(car.transform.up, Vector3.down) < 0.75f);
+
+        Do("up Brake", "wait 6", "click ToggleJumpers");
+        car.transform.rotation = Quaternion.identity;
+        car.transform.position = GameObject.Find("Jumper").transform.position;
+        car.velocity = Vector3.zero;
+        float top = 0;
+        for (int i = 0; i < 300; i++) { Engine.Frame(Host.FrameTime); top = Math.Max(top, car.velocity.y); }
+        Assert.True(top > 10, "launched at " + top);
     }
 
     [Fact]
@@ -337,7 +350,10 @@ public class JobTests : GameTest
     {
         Do("wait 3");
         Assert.Contains("open url: https://www.facebook.com/", Printed(() => Do("click FacebookButton")));
-        Do("click RateButton");
+        Do("click AchievementsButton");
+        Assert.Equal("Sharer", Shown("text AchievementName"));
+        Do("click AchievementsBack");
+        Assert.Contains("details?id=com.welbevel.carparking", Printed(() => Do("click RateButton")));
         Assert.True(GameData.instance.gameGotRated);
 
         PlayerPrefs.SetInt("rateMe", 4);

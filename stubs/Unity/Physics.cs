@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: plain physics. Bodies move by their velocity, gravity pulls them
-// down to the ground at y = 0, and box volumes that overlap send the trigger and collision messages.
+// down to the ground at y = 0, joints carry their connected bodies, and box volumes that overlap send the
+// trigger and collision messages (none between two bodies that a joint joins).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,10 +67,28 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; internal set; }
     }
 
+    // A joint only carries its connected body along, at the offset it had when it was connected.
     public class Joint : Component
     {
-        public Rigidbody connectedBody { get; set; }
+        Rigidbody body;
+        Vector3 offset;
+        public Rigidbody connectedBody
+        {
+            get { return body; }
+            set { body = value; if (value != null) offset = Quaternion.Inverse(transform.rotation) * (value.transform.position - transform.position); }
+        }
         public Vector3 connectedAnchor { get; set; }
+        internal void Carry()
+        {
+            if (body == null) return;
+            body.transform.position = transform.position + transform.rotation * offset;
+            Rigidbody own = GetComponent<Rigidbody>();
+            if (own != null) body.velocity = own.velocity;
+        }
+        internal static bool Joins(Rigidbody a, Rigidbody b)
+        {
+            return a != null && b != null && (a.GetComponents<Joint>().Any(j => j.body == b) || b.GetComponents<Joint>().Any(j => j.body == a));
+        }
     }
     public class HingeJoint : Joint { }
     public class FixedJoint : Joint { }
@@ -93,6 +112,7 @@ namespace UnityEngine
                 rb.velocity = v;
                 rb.transform.position = p;
             }
+            foreach (Joint joint in live.SelectMany(g => g.components.OfType<Joint>()).ToList()) joint.Carry();
 
             List<BoxCollider> colliders = live.SelectMany(g => g.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
@@ -101,7 +121,7 @@ namespace UnityEngine
                 {
                     BoxCollider a = colliders[i], b = colliders[j];
                     Rigidbody ra = a.body, rb = b.body;
-                    if ((ra == null && rb == null) || ra == rb || !a.Overlaps(b)) continue;
+                    if ((ra == null && rb == null) || ra == rb || Joint.Joins(ra, rb) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool first = !touching.Contains((a, b));

@@ -31,7 +31,7 @@ public class Jumper : MonoBehaviour {
 	
 	void MoveUp(){
 		if(!isEnabled)
-			return;
+		{ Invoke("MoveUp", waitTime); return; }
 		
 			transform.DOMoveY(transform.position.y + 2, DurationUp).OnComplete( ()=> {
 				if(carPos)
