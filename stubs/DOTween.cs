@@ -12,7 +12,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate void TweenCallback<in T>(T value);
 
-    public enum Ease { Unset, Linear, OutBounce, InFlash, OutFlash, InOutFlash }
+    public enum Ease { OutBounce, InFlash, OutFlash, InOutFlash }
 
     public class Tween
     {

@@ -82,11 +82,10 @@ public class Axles : MonoBehaviour
 
 public class SoundController : MonoBehaviour
 {
-    public bool muted { get; private set; }
-    public void MuteAudio(bool mute) { muted = mute; }
+    public void MuteAudio(bool mute) { }
 }
 
 public class CarCameras : MonoBehaviour
 {
-    public enum Cameras { SmoothLookAt, MouseOrbit, FixedTo, Map }
+    public enum Cameras { }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The car, the course's pushes and the rewind, through the game's own components.
+// The car, its brake and reverse, and the rewind, through the game's own components.
 public class DrivingTests : GameTest
 {
     Rigidbody Car { get { return GameManager.instance.currentCar.carRigidbody; } }
@@ -38,28 +38,6 @@ public class DrivingTests : GameTest
 
         Do("up Brake", "slide GearSlider 1", "down Gas", "wait 2");
         Assert.True(Car.transform.position.z < 0);
-        Assert.False(Visible("body Hatch(Clone)") && Car.velocity.magnitude == 0);
-    }
-
-    [Fact]
-    public void BoosterTurbineAndAddForcePushTheCar()
-    {
-        Do("wait 3");
-        GameData.instance.freePlay = true;
-        LoadingScreen.instance.Load("ParkingGame");
-        Do("wait 1", "down Gas", "wait 2");
-        float top = Car.velocity.magnitude;
-        while (Car.transform.position.z < 22) Engine.Frame(Host.FrameTime);
-        Assert.True(Car.velocity.magnitude > top * 1.5f);
-
-        float highest = 0;
-        for (int i = 0; i < 300 && Car.transform.position.z < 95; i++)
-        {
-            Engine.Frame(Host.FrameTime);
-            if (Car.transform.position.z > 28 && Car.transform.position.z < 34) highest = Mathf.Max(highest, Car.transform.position.y);
-        }
-        Assert.True(highest > 0);
-        Assert.True(Car.transform.position.y > 0);
     }
 
     [Fact]

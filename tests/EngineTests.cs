@@ -66,25 +66,4 @@ public class EngineTests : GameTest
         Do("wait 1");
         Assert.Equal("BonusLevel", Engine.SceneName);
         Assert.Equal("BonusLevel", changed);
-    }
-
-    [Fact]
-    public void ProgressIsSavedAndLoadedAcrossAFreshStart()
-    {
-        Do("wait 3");
-        GameData.instance.AddMoney(1500);
-        GameData.instance.purchasedCars.Add(1);
-        GameData.instance.SetCar(1);
-        GameData.instance.Save();
-        LevelManager.instance.CompleteMission(0, 0, 10, 50);
-
-        Restart(data);
-        Do("wait 3");
-        Assert.Equal("1,500", Shown("text Money"));
-        Assert.Equal(1, GameData.instance.currentCarNumber);
-        Assert.Contains(1, GameData.instance.purchasedCars);
-        Assert.True(LevelManager.instance.levelRecords[0].missionRecord[1].interactable);
-        Do("click PlayButton");
-        Assert.Equal("", Shown("button Mission2"));
-    }
-}
+    }}

@@ -311,7 +311,7 @@ public class JobTests : GameTest
         LoadingScreen.instance.Load("ParkingGame");
         Do("wait 1", "click ToggleJumpers", "down Gas");
         Rigidbody car = GameManager.instance.currentCar.carRigidbody;
-        while (car.transform.position.z < 100 && car.transform.position.x == 0) Engine.Frame(Host.FrameTime);
+        for (int i = 0; i < 600 && car.transform.position.z < 100 && car.transform.position.x == 0; i++) Engine.Frame(Host.FrameTime);
         Assert.Equal(100, GameData.instance.totalmoney);
         Assert.True(GameObject.Find("GateLights").activeSelf);
         Assert.NotNull(GameObject.Find("WallPiece1").GetComponent<Rigidbody>());
@@ -320,7 +320,7 @@ public class JobTests : GameTest
         Assert.True(GameObject.Find("Floor2").GetComponent<MirrorReflectionCustom>().enabled);
         Assert.False(GameObject.Find("Floor1").GetComponent<MirrorReflectionCustom>().enabled);
         Assert.True(GameObject.Find("FloorMesh").GetComponent<MeshRenderer>().enabled);
-        while (car.transform.position.x == 0) Engine.Frame(Host.FrameTime);
+        for (int i = 0; i < 600 && car.transform.position.x == 0; i++) Engine.Frame(Host.FrameTime);
         Assert.Equal(30, car.transform.position.x);
 
         Do("click ToggleBoosters", "click ToggleTurbines", "click ToggleHammers");
@@ -415,7 +415,10 @@ public class JobTests : GameTest
         Assert.False(text.gameObject.activeSelf);
 
         var switchMenu = new GameObject("Switch").AddComponent<SwitchMenu>();
-        Assert.Equal(0, switchMenu.currentMenu);
+        switchMenu.menus = new[] { new GameObject("Page1").AddComponent<RectTransform>(), new GameObject("Page2").AddComponent<RectTransform>() };
+        switchMenu.PreviousMenu();
+        Assert.Equal(1, switchMenu.currentMenu);
+        Assert.True(switchMenu.menus[1].gameObject.activeSelf && !switchMenu.menus[0].gameObject.activeSelf);
         var swich = new GameObject("Swich").AddComponent<SwichButton>();
         swich.objects = new[] { new GameObject("A"), new GameObject("B") };
         swich.OnPointerClick(null);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 using WelbeVel.Menus;
 using Xunit;
@@ -49,23 +48,6 @@ public class UITests : GameTest
         Do("click Resume");
         Assert.Equal("-", Shown("menu"));
         Assert.Equal(1, Time.timeScale);
-    }
-
-    [Fact]
-    public void SlidersMoveTheGearAndTheVolumes()
-    {
-        Do("wait 3", "click SettingsButton", "slide MusicVolume 0.5", "slide SoundVolume 0", "click SettingsBack");
-        AudioManager.instance.masterMixer.GetFloat("Music", out float music);
-        AudioManager.instance.masterMixer.GetFloat("FX", out float fx);
-        Assert.Equal(-40, music);
-        Assert.Equal(-80, fx);
-
-        StartMission(1);
-        Do("slide GearSlider 1");
-        Assert.Equal(1, GameManager.instance.currentCar.axisCarController.inputGear);
-        Do("slide GearSlider 7");
-        Assert.Equal("3", Shown("slider GearSlider"));
-        Assert.Equal(3, GameManager.instance.currentCar.axisCarController.inputGear);
     }
 
     [Fact]

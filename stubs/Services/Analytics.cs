@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum Gender { Male, Female, Unknown }
+    public enum Gender { }
     public enum AnalyticsResult { Ok }
 
     public static class Analytics

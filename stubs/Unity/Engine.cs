@@ -64,7 +64,7 @@ namespace UnityEngine
             foreach (MonoBehaviour m in objects.ToList().Where(g => !g.destroyed && !g.prefab)
                          .SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()))
             {
-                foreach (Coroutine co in m.coroutines.ToList()) if (!m.destroyed) co.Step(m);
+                foreach (Coroutine co in m.coroutines.ToList()) if (!m.destroyed) co.Step();
                 m.coroutines.RemoveAll(c => c.done);
                 foreach (Invocation inv in m.invocations.ToList())
                 {
@@ -223,31 +223,26 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        readonly IEnumerator routine;
         object waitingFor;
         float waitLeft;
         int lastFrame = -1;
         internal bool done;
 
-        internal Coroutine(IEnumerator routine) { stack.Push(routine); }
+        internal Coroutine(IEnumerator routine) { this.routine = routine; }
 
-        internal void Step(MonoBehaviour owner)
+        internal void Step()
         {
             if (done || lastFrame == Engine.frameCount) return;
             lastFrame = Engine.frameCount;
             if (waitingFor is WaitForSeconds) { waitLeft -= Time.deltaTime; if (waitLeft > 0) return; }
-            waitingFor = null;
-            while (stack.Count > 0)
+            bool more = false;
+            Engine.Run(() => more = routine.MoveNext());
+            if (done) return;
+            if (more)
             {
-                IEnumerator top = stack.Peek();
-                bool more = false;
-                Engine.Run(() => more = top.MoveNext());
-                if (done) return;
-                if (!more) { stack.Pop(); continue; }
-                object current = top.Current;
-                if (current is IEnumerator nested) { stack.Push(nested); continue; }
-                waitingFor = current;
-                if (current is WaitForSeconds w) waitLeft = w.seconds;
+                waitingFor = routine.Current;
+                if (waitingFor is WaitForSeconds w) waitLeft = w.seconds;
                 return;
             }
             done = true;
@@ -283,7 +278,6 @@ namespace UnityEngine
         public struct Scene
         {
             public int buildIndex { get; internal set; }
-            public string name { get; internal set; }
         }
 
         public static class SceneManager
@@ -303,7 +297,7 @@ namespace UnityEngine
             }
             public static Scene GetActiveScene()
             {
-                return new Scene { buildIndex = Engine.activeScene?.index ?? -1, name = Engine.activeScene?.name };
+                return new Scene { buildIndex = Engine.activeScene?.index ?? -1 };
             }
         }
     }

@@ -176,7 +176,7 @@ namespace UnityEngine
         {
             var co = new Coroutine(routine);
             coroutines.Add(co);
-            co.Step(this);
+            co.Step();
             return co;
         }
         public void StopCoroutine(Coroutine routine)

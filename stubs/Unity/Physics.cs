@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -20,7 +20,6 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             switch (mode)
             {
-                case ForceMode.Force: velocity += force * (dt / mass); break;
                 case ForceMode.Acceleration: velocity += force * dt; break;
                 case ForceMode.Impulse: velocity += force * (1 / mass); break;
                 default: velocity += force; break;

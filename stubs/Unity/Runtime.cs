@@ -89,7 +89,7 @@ namespace UnityEngine
         public static void Vibrate() { Console.WriteLine("vibrate"); }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
