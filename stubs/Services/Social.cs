@@ -3,9 +3,7 @@
 // The platform's state is kept in social.json in the data folder; answers come on a later frame.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -104,17 +102,8 @@ namespace UnityEngine
 
         static readonly LocalUser user = new LocalUser();
         static State state;
-        static string File { get { return Path.Combine(Application.persistentDataPath, "social.json"); } }
-        static State data
-        {
-            get
-            {
-                if (state == null)
-                    state = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<State>(System.IO.File.ReadAllText(File)) : new State();
-                return state;
-            }
-        }
-        static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(data)); }
+        static State data { get { return state ?? (state = JsonFile.Load<State>("social.json")); } }
+        static void Save() { JsonFile.Save("social.json", data); }
         internal static void Reset() { state = null; user.authenticated = false; }
         internal static void SignOut() { user.authenticated = false; }
 

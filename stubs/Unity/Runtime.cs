@@ -41,18 +41,9 @@ namespace UnityEngine
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static Store store;
-        static string File { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
-        static Store Data
-        {
-            get
-            {
-                if (store == null)
-                    store = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Store>(System.IO.File.ReadAllText(File)) : new Store();
-                return store;
-            }
-        }
+        static Store Data { get { return store ?? (store = JsonFile.Load<Store>("PlayerPrefs.json")); } }
         internal static void Reload() { store = null; }
-        public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data)); }
+        public static void Save() { JsonFile.Save("PlayerPrefs.json", Data); }
         public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static void SetFloat(string key, float value) { Data.floats[key] = value; Save(); }
@@ -60,6 +51,14 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+    }
+
+    // A state kept as JSON in a file of the data folder.
+    static class JsonFile
+    {
+        static string PathOf(string name) { return Path.Combine(Application.persistentDataPath, name); }
+        internal static T Load<T>(string name) where T : new() { return File.Exists(PathOf(name)) ? JsonSerializer.Deserialize<T>(File.ReadAllText(PathOf(name))) : new T(); }
+        internal static void Save<T>(string name, T value) { File.WriteAllText(PathOf(name), JsonSerializer.Serialize(value)); }
     }
 
     public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
