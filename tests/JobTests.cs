@@ -48,7 +48,9 @@ public class JobTests : GameTest
         for (int i = 1; i <= 4; i++) Assert.Equal("off", Shown("button Bonus" + i));
         Do("click Mission2");
         Assert.Equal("MainMenu", Engine.SceneName);
-        Do("click Mission1", "wait 1");
+        Do("click MissionsBack", "click PlayButton");
+        Assert.Single(Printed(() => Do("click Mission1")).Split('\n'), l => l.StartsWith("StartMission"));
+        Do("wait 1");
         Assert.Equal("ParkingGame", Engine.SceneName);
     }
 
@@ -85,6 +87,7 @@ public class JobTests : GameTest
         Do("wait 2", "down Gas", "wait 8", "click NextMission", "wait 1");
         Assert.Equal("BonusLevel", Engine.SceneName);
         Assert.Equal(0, GameData.instance.buttonID);
+        Assert.Equal(4, LevelManager.instance.currentMissions);
         Do("wait 31", "click BonusNext", "wait 1");
         Assert.Equal("ParkingGame", Engine.SceneName);
         Assert.Equal(5, LevelManager.instance.currentMissions);
@@ -117,8 +120,10 @@ public class JobTests : GameTest
     [Fact]
     public void Job09GarageBuysTheTruckAndUpgradesItsEngine()
     {
+        PlayerPrefs.SetInt("engineUpgradesHatch", 5);
         Do("wait 3", "click GarageButton");
         Assert.Equal("Hatch", Shown("text CarName"));
+        Assert.Equal("off", Shown("button EngineUpgrade"));
         Assert.Equal("$0", Shown("text Price"));
         Assert.True(Visible("button SelectedCar"));
         Do("click NextCar");
@@ -139,6 +144,7 @@ public class JobTests : GameTest
         Do("click EngineUpgrade", "click UpgradeYes");
         Assert.Equal("$200", Shown("text EnginePrice"));
         Assert.Equal("0", Shown("text Money"));
+        GameData.instance.AddMoney(150);
         Do("click EngineUpgrade");
         Assert.True(Visible("button NoMoneyClose"));
 
@@ -178,6 +184,9 @@ public class JobTests : GameTest
         Do("up Turbo", "click NitroAd", "wait 0.2");
         Assert.Equal(GameManager.instance.currentCar.maxNitro, GameManager.instance.currentCar.currentNitro);
         Assert.False(Visible("button NitroAd"));
+        GameManager.instance.currentCar.currentNitro = 0.2f;
+        Do("down Turbo", "wait 0.5");
+        Assert.True(Visible("button NitroAd"));
     }
 
     [Fact]
@@ -275,6 +284,8 @@ public class JobTests : GameTest
         Do("down Gas", "wait 31");
         Assert.Equal("$30", Shown("text BonusCoins"));
         Assert.Equal(150, GameData.instance.totalmoney);
+        GameHud.instance.ResetUI();
+        Assert.Same(BonusLevelManager.instance.currentCar, GameHud.instance.currentCar);
         Do("click BonusMenu", "wait 1", "click PlayButton");
         Assert.Equal("MainMenu", Engine.SceneName);
         Assert.Equal("off", Shown("button Bonus1"));

@@ -23,6 +23,9 @@ public class RuleTests : GameTest
         Assert.Equal(60, levels.levelRecords[0].levelRecord);
         Assert.Equal(0, levels.GetNeededStars(0));
         Assert.Equal(3, levels.GetNeededStars(1));
+
+        levels.CompleteMission(1, 0, 50, 10);
+        Assert.Equal(1, levels.levelRecords[1].missionRecord[0].starsScore);
     }
 
     [Fact]

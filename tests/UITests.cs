@@ -66,6 +66,25 @@ public class UITests : GameTest
     }
 
     [Fact]
+    public void TimerResetsToItsStartAndKeepsItsColorIndexInRange()
+    {
+        Do("wait 3");
+        StartMission(1);
+        TimerUI timer = GameHud.instance.timerUI;
+        Do("wait 1");
+        timer.ResetTimer();
+        Assert.Equal(60, timer.time);
+        timer.onComplete = null;
+        timer.time = -60;
+        Do("wait 0.1");
+        Assert.Equal(timer.recordColors[0], timer.timeText.color);
+        timer.recordColors = new Color[0];
+        timer.time = 10;
+        Do("wait 0.1");
+        Assert.Equal(timer.normalColor, timer.timeText.color);
+    }
+
+    [Fact]
     public void SliderAnimationReachesItsValue()
     {
         Do("wait 3");

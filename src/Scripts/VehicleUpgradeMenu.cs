@@ -47,10 +47,10 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	public void BuyEngine()
 	{
 		bool conformMenuState;
-		conformMenuState = ChecIfCanBuy(engineBox.basePrice);
+		conformMenuState = ChecIfCanBuy(engineBox.basePrice * amountEngine);
 		if (conformMenuState == true) {
 			confirmMenu.gameObject.SetActive (true);
-			confirmMenu.SetText (engineBox.basePrice);
+			confirmMenu.SetText (engineBox.basePrice * amountEngine);
 
 			confirmMenu.buyUpgrade += OnBuyEngine;
 		}else{
@@ -66,7 +66,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 
 	void OnBuyEngine()
 	{		
-		if(BuyUpgrade(engineBox.basePrice))
+		if(BuyUpgrade(engineBox.basePrice * amountEngine))
 		{
 			amountEngine +=1;
 			SaveUpgrade();
@@ -77,10 +77,10 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	public void BuyBrake()
 	{
 		bool conformMenuState;
-		conformMenuState = ChecIfCanBuy(brakeBox.basePrice);
+		conformMenuState = ChecIfCanBuy(brakeBox.basePrice * amountBrake);
 		if (conformMenuState == true) {
 			confirmMenu.gameObject.SetActive (true);
-			confirmMenu.SetText (brakeBox.basePrice);
+			confirmMenu.SetText (brakeBox.basePrice * amountBrake);
 			confirmMenu.buyUpgrade += OnBuyBrake;
 		}else{
 			ShowNoMoneyPopup ();
@@ -88,7 +88,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	}
 	void OnBuyBrake()
 	{
-		if(BuyUpgrade(brakeBox.basePrice))
+		if(BuyUpgrade(brakeBox.basePrice * amountBrake))
 		{
 			amountBrake +=1;
 			SaveUpgrade();
@@ -99,10 +99,10 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	public void BuyTurbo()
 	{
 		bool conformMenuState;
-		conformMenuState = ChecIfCanBuy(turboBox.basePrice);
+		conformMenuState = ChecIfCanBuy(turboBox.basePrice * amountTurbo);
 		if (conformMenuState == true) {
 			confirmMenu.gameObject.SetActive (true);
-			confirmMenu.SetText (turboBox.basePrice);
+			confirmMenu.SetText (turboBox.basePrice * amountTurbo);
 			confirmMenu.buyUpgrade += OnBuyTurbo;
 		} else {
 			ShowNoMoneyPopup ();
@@ -110,7 +110,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	}
 	void OnBuyTurbo()
 	{
-		if(BuyUpgrade(turboBox.basePrice))
+		if(BuyUpgrade(turboBox.basePrice * amountTurbo))
 		{
 			amountTurbo +=1;
 			SaveUpgrade();
@@ -142,6 +142,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 	{
 
 		engineBox.price.text = "$"+(engineBox.basePrice * amountEngine);
+		engineBox.button.interactable = true;
 		if(amountEngine >= engineBox.blocks.Length)
 		{
 			engineBox.button.interactable = false;
@@ -165,6 +166,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 
 	void SetBrake()
 	{
+		brakeBox.button.interactable = true;
 		if(amountBrake >= brakeBox.blocks.Length)
 		{
 			brakeBox.button.interactable = false;
@@ -188,6 +190,7 @@ public class VehicleUpgradeMenu : MonoBehaviour {
 
 	void SetTurbo()
 	{
+		turboBox.button.interactable = true;
 		if(amountTurbo >= turboBox.blocks.Length)
 		{
 			turboBox.button.interactable = false;

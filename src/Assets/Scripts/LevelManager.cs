@@ -77,7 +77,7 @@ public class LevelManager : Singleton<LevelManager> {
     Debug.Log(totalScore + "  total score--mission record " + record.record);
     if(totalScore > record.record) {
       record.record = totalScore;
-      record.starsScore = Mathf.Clamp(Mathf.RoundToInt(totalScore * 3), 0, 3);
+      record.starsScore = Mathf.Clamp(Mathf.RoundToInt(currentTime / currentMission.recordTime * 3), 0, 3);
     }
 
     //Se ho fatto tutte le missioni allora l'altro livello non Ã¨ piÃ¹ locked se
@@ -128,6 +128,7 @@ public class LevelManager : Singleton<LevelManager> {
         if(!isPurchased) {
           GameData.instance.buttonID = bonusLevel;
           LoadingScreen.instance.Load(GameData.instance.bonusLevelName);
+          return;
         }
       } 
       //our custom level mission number 10  //index=9
@@ -136,6 +137,7 @@ public class LevelManager : Singleton<LevelManager> {
         if(!isPurchased) {
           GameData.instance.buttonID = bonusLevel + 1;
           LoadingScreen.instance.Load(GameData.instance.bonusLevelName);
+          return;
         }
       }
       currentMissions++;

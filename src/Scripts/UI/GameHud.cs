@@ -92,7 +92,7 @@ public class GameHud : MonoBehaviour
 
     public void ResetUI()
     {
-        currentCar = GameManager.instance.currentCar.GetComponent<CarPlayer>();
+        currentCar = GameManager.instance != null ? GameManager.instance.currentCar.GetComponent<CarPlayer>() : null;
         if (currentCar == null)
         {
             currentCar = BonusLevelManager.instance.currentCar;
@@ -251,6 +251,8 @@ public class GameHud : MonoBehaviour
         {
             NitroFillPopup.SetActive(false);
         }
+
+        IsShowingPopup = false;
     }
 
     private void ShowVideoAdd()

@@ -76,6 +76,7 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
                     levelButton.level = i;
                     levelButton.mission = j;
 
+                    levelButton.button.onClick.RemoveAllListeners();
                     levelButton.button.onClick.AddListener(delegate ()
                     {
                         OnLevelButtonsClick(levelButton);
@@ -171,7 +172,8 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
             levels[freeCoinMission].coins[index].gameObject.SetActive(true);
         }
 
-        lastActive.gameObject.AddComponent<CurrentMissionButton>();
+        if (lastActive.GetComponent<CurrentMissionButton>() == null)
+            lastActive.gameObject.AddComponent<CurrentMissionButton>();
     }
 
     public void MenuActive()

@@ -100,7 +100,8 @@ public class TimerUI : MonoBehaviour {
 	{
 		isOnComplete = false;
 		_time = time;
-		_startTime = time;
+		if (!enable)
+			_startTime = time;
 
         timeText.text = FormatedTimeString(time);
     }
@@ -120,9 +121,9 @@ public class TimerUI : MonoBehaviour {
         
         
         if (recordColors != null) {
-            if (time < recordTime && recordTime != 0) {
+            if (time < recordTime && recordTime != 0 && recordColors.Length > 0) {
                 int index = recordColors.Length - 1;
-                index = Mathf.RoundToInt((_time / _recordTime) * index);
+                index = Mathf.Clamp(Mathf.RoundToInt((_time / _recordTime) * index), 0, index);
                 
                 timeText.color = recordColors[index];
 
