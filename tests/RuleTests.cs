@@ -64,4 +64,14 @@ public class RuleTests : GameTest
         manager.ProgressAchievement(AchievementsManager.AchievementsType.Win, 1);
         Assert.Equal(new[] { "Gearhead", "Winner" }, notified);
     }
+
+    [Fact]
+    public void AFreshAccountWithNoAchievementsStillFinishesLoading()
+    {
+        bool loaded = false;
+        AchievementsManager.instance.OnAchievementsLoaded = () => loaded = true;
+        AchievementsManager.instance.GetSocialAchievements();
+        Do("wait 0.1");
+        Assert.True(loaded);
+    }
 }

@@ -92,5 +92,22 @@ public class ServiceTests : GameTest
         Assert.Equal("Player", WelbeVel.iCloud.iCloudGameSaving.GetString("name", ""));
         Assert.Equal(0.5f, WelbeVel.iCloud.iCloudGameSaving.GetFloat("volume", 0));
         Assert.Equal(7, WelbeVel.iCloud.iCloudGameSaving.GetInt("missing", 7));
+
+        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
+        WelbeVel.iCloud.iCloudGameSaving.SetInt("coins", 43);
+        WelbeVel.iCloud.iCloudGameSaving.SaveData();
+        Do("wait 0.2");
+        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
+        Do("wait 0.2");
+        Assert.Equal(43, WelbeVel.iCloud.iCloudGameSaving.GetInt("coins", 0));
+
+        cloud = Path.Combine(data, "empty-cloud");
+        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
+        WelbeVel.iCloud.iCloudGameSaving.SetInt("coins", 44);
+        WelbeVel.iCloud.iCloudGameSaving.SaveData();
+        Do("wait 0.2");
+        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
+        Do("wait 0.2");
+        Assert.Equal(44, WelbeVel.iCloud.iCloudGameSaving.GetInt("coins", 0));
     }
 }

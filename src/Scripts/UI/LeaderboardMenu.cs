@@ -125,7 +125,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
             loadingIcon.gameObject.SetActive(false);
         }
 
-        IUserProfile findLocalUser = FindUser(users, highScore.localUserScore.userID);
+        IUserProfile findLocalUser = (highScore.localUserScore != null) ? FindUser(users, highScore.localUserScore.userID) : null;
         playerNickName.text = (findLocalUser != null) ? findLocalUser.userName : "-";
         if (highScore.localUserScore != null)
         {
@@ -151,7 +151,7 @@ public class LeaderboardMenu : ScrollMenu, IMenuActive, IMenuInActive
             LeaderboardRow row = CreateRowsIfNotExist<LeaderboardRow>(leaderboardRow,rows, i, scrollRect, rowBackGroundColors);
             row.gameObject.SetActive(true);
 
-            if (highScore.scores[i].userID == highScore.localUserScore.userID)
+            if (highScore.localUserScore != null && highScore.scores[i].userID == highScore.localUserScore.userID)
             {
                 row.SetColor(selecedColor);
             }

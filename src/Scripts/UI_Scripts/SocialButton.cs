@@ -32,6 +32,7 @@ public class SocialButton : MonoBehaviour, IPointerClickHandler {
                     case SocalType.Achievements:
                         #if UNITY_IOS
                         UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform.ShowDefaultAchievementCompletionBanner(true);
+                        Social.ShowAchievementsUI();
                         #endif
                         #if UNITY_ANDROID
                         Social.ShowAchievementsUI();

@@ -127,7 +127,11 @@ public class AchievementsManager : Singleton<AchievementsManager>
 		if (Iachievements == null)
 			return;
 		if (Iachievements.Length == 0)
+		{
+			if (OnAchievementsLoaded != null)
+				OnAchievementsLoaded();
 			return;
+		}
 		_achievementsToClaim = 0;
 
 		Debug.Log("Got " + Iachievements.Length + " achievement instances");

@@ -79,6 +79,8 @@ namespace WelbeVel.iCloud
 				if (OnFaildLoadedData != null)
 					OnFaildLoadedData();
 				dataLoaded = true;
+				if (loadAndSave)
+					SaveData();
 				return;
 			}
 
@@ -91,6 +93,8 @@ namespace WelbeVel.iCloud
 			else
 			{
 				dataLoaded = true;
+				if (loadAndSave)
+					SaveData();
 				if (OnFaildLoadedData != null)
 					OnFaildLoadedData();
 			}
@@ -115,6 +119,7 @@ namespace WelbeVel.iCloud
 			instance.SaveGameDataToFile();
 			if (instance.dataLoaded)
 			{
+				instance.loadAndSave = false;
 				MergeDictionary(instance.localdata, ref instance.remoteData);
 				ISN_GameSaves.ActionGameSaved += instance.HandleActionGameSaved;
 				ISN_GameSaves.Instance.SaveGame(ObjectToByteArray(instance.remoteData), "GameSaveData");
