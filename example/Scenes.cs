@@ -534,7 +534,10 @@ public static class Scenes
         var action = new Gate.GateAction();
         Set(action, "_disabledOnStart", true);
         Set(action, "_listToAdjust", new[] { Obj("GateLights", gate.transform) });
-        Set(gate, "_gateActions", new[] { action });
+        var leave = new Gate.GateAction();
+        Set(leave, "_gateActionType", Gate.GateActionType.Out);
+        Set(leave, "_listToAdjust", new[] { Obj("GateBarrier", gate.transform) });
+        Set(gate, "_gateActions", new[] { action, leave });
 
         Turbine turbine = Add<Turbine>("Turbine", course);
         turbine.transform.localPosition = new Vector3(0, 0, 30);

@@ -103,6 +103,7 @@ public class JobTests : GameTest
         CarPlayer car = GameManager.instance.currentCar;
         Do("down Gas", "down SteerLeft", "wait 1");
         Assert.True(car.transform.position.x < 0, car.transform.position.ToString());
+        Assert.True(car.axisCarController.inputSteer < -0.9f);
         GameHud.instance.SwitchControls(1);
         Do("up SteerLeft", "drag SteeringWheel 100 -100", "wait 0.1");
         Assert.True(car.axisCarController.inputSteer > 0);
@@ -325,6 +326,7 @@ public class JobTests : GameTest
         for (int i = 0; i < 600 && car.transform.position.z < 100 && car.transform.position.x == 0; i++) Engine.Frame(Host.FrameTime);
         Assert.Equal(100, GameData.instance.totalmoney);
         Assert.True(GameObject.Find("GateLights").activeSelf);
+        Assert.Null(GameObject.Find("GateBarrier"));
         Assert.NotNull(GameObject.Find("WallPiece1").GetComponent<Rigidbody>());
         Assert.True(UnityEngine.Object.FindObjectOfType<DestructCone>().destroyed);
         Assert.True(UnityEngine.Object.FindObjectOfType<DestructRoadsign>().destroyed);
@@ -333,6 +335,19 @@ public class JobTests : GameTest
         Assert.True(GameObject.Find("FloorMesh").GetComponent<MeshRenderer>().enabled);
         for (int i = 0; i < 600 && car.transform.position.x == 0; i++) Engine.Frame(Host.FrameTime);
         Assert.Equal(30, car.transform.position.x);
+        car.transform.rotation = Quaternion.Euler(0, 358, 0);
+        car.transform.position = GameObject.Find("Booster").transform.position;
+        car.velocity = Vector3.zero;
+        Engine.Frame(Host.FrameTime);
+        Assert.True(car.velocity.magnitude > 20, "boosted to " + car.velocity.magnitude);
+        var hit = new GameObject("HammerHit") { tag = "Car_Coll" };
+        hit.AddComponent<Rigidbody>().useGravity = false;
+        hit.AddComponent<BoxCollider>();
+        hit.transform.position = GameObject.Find("Hammer").transform.position + new Vector3(0.5f, 0, 0);
+        car.velocity = Vector3.zero;
+        Engine.Frame(Host.FrameTime);
+        Assert.True(car.velocity.x > 20, "bounced to " + car.velocity);
+        UnityEngine.Object.Destroy(hit);
 
         Do("click ToggleBoosters", "click ToggleTurbines", "click ToggleHammers");
         Transform head = GameObject.Find("HammerHead").transform;
@@ -343,9 +358,10 @@ public class JobTests : GameTest
         Assert.NotEqual(turn, head.rotation);
 
         Do("up Gas", "down Brake", "wait 2");
-        car.transform.rotation = Quaternion.Euler(0, 0, 180);
+        car.transform.rotation = Quaternion.Euler(0, 90, 180);
         Do("wait 2.5");
         Assert.True(Vector3.Dot(car.transform.up, Vector3.down) < 0.75f);
+        Assert.InRange(car.transform.eulerAngles.y, 89, 91);
 
         Do("up Brake", "wait 6", "click ToggleJumpers");
         car.transform.rotation = Quaternion.identity;

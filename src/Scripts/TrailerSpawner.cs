@@ -13,7 +13,7 @@ public class TrailerSpawner : MonoBehaviour
             GameObject t = (GameObject)Object.Instantiate(trailer, spawnPoint.position, transform.rotation);
             HingeJoint joint = GetComponent<HingeJoint>();
             joint.connectedBody = t.GetComponent<Rigidbody>();
-            joint.connectedAnchor = spawnPoint.position;
+            joint.connectedAnchor = t.transform.InverseTransformPoint(spawnPoint.position);
         }
     }
 }

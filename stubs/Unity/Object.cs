@@ -244,6 +244,11 @@ namespace UnityEngine
             }
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (point - position);
+            return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
+        }
         public Quaternion rotation
         {
             get { return _parent == null ? localRotation : _parent.rotation * localRotation; }

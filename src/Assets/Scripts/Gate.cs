@@ -90,6 +90,7 @@ public class Gate : MonoBehaviour
                     {
                         _changeType = ChangeType.Disable;
                         _triggerType = TriggerType.Exit;
+                        _isEnabled = !_disabledOnStart;
                     }
                 }
 

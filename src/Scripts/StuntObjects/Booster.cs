@@ -55,7 +55,7 @@ namespace WelbeVel.StuntObjects{
 			return;
 
 		//Checks if direction check is on
-		if (((player.transform.eulerAngles.y > rotation-directionAngle) && (player.transform.eulerAngles.y < rotation+directionAngle) && direction==true) || direction==false)
+		if ((Mathf.Abs(Mathf.DeltaAngle(rotation, player.transform.eulerAngles.y)) < directionAngle && direction==true) || direction==false)
 		{
 			player.GetComponent<Rigidbody>().AddForce(player.transform.forward*force,ForceMode.Acceleration);
 		}

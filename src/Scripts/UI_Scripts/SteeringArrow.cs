@@ -11,6 +11,12 @@ public class SteeringArrow : MonoBehaviour ,IPointerDownHandler,IPointerUpHandle
     public float Sensitivity = 8;     
 
     private float _input;
+    private bool _pressed;
+
+    void Update() {
+        if (_pressed)
+            ApplySteer();
+    }
 
     public void ApplySteer() {
         _input = Mathf.Lerp(_input, SteerFactor, Time.deltaTime * Sensitivity);
@@ -26,6 +32,7 @@ public class SteeringArrow : MonoBehaviour ,IPointerDownHandler,IPointerUpHandle
     }
 
     public void ReleaseSteer() {
+        _input = 0;
         if (GameManager.instance != null) {
             GameManager.instance.currentCar.axisCarController.inputSteer = 0;
         }
@@ -36,10 +43,12 @@ public class SteeringArrow : MonoBehaviour ,IPointerDownHandler,IPointerUpHandle
     }    
 
     public void OnPointerDown(PointerEventData eventData) {    
+        _pressed = true;
         ApplySteer();
     }
 
     public void OnPointerUp(PointerEventData eventData) {
+        _pressed = false;
         ReleaseSteer();
     }    
 }

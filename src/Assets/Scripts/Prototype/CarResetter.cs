@@ -98,7 +98,7 @@ public class CarResetter : MonoBehaviour
         if (_isUpsideDown || _isOnSide || _isOnWeirdPosition)
         {
             transform.Translate(Random.Range(-3, 3), -3, Random.Range(-3, 3));
-            transform.rotation = Quaternion.Euler(new Vector3(_originalRotX, transform.position.y, _originalRotZ));
+            transform.rotation = Quaternion.Euler(new Vector3(_originalRotX, transform.eulerAngles.y, _originalRotZ));
         }
         else
         {
@@ -114,7 +114,7 @@ public class CarResetter : MonoBehaviour
         if (_instance._isUpsideDown || _instance._isOnSide || _instance._isOnWeirdPosition)
         {
             _instance.transform.Translate(Random.Range(-3, 3), -3, Random.Range(-3, 3));
-            _instance.transform.rotation = Quaternion.Euler(new Vector3(_instance._originalRotX, _instance.transform.position.y, _instance._originalRotZ));
+            _instance.transform.rotation = Quaternion.Euler(new Vector3(_instance._originalRotX, _instance.transform.eulerAngles.y, _instance._originalRotZ));
         }
         else
         {

@@ -31,6 +31,7 @@ namespace WelbeVel.StuntObjects
 
         private void Update()
         {
+            rotating = target != null && rotationspeed != Vector3.zero;
             if(target != null)
             myTransform.Rotate(rotationspeed * Time.deltaTime);
         }
