@@ -93,21 +93,20 @@ public class ServiceTests : GameTest
         Assert.Equal(0.5f, WelbeVel.iCloud.iCloudGameSaving.GetFloat("volume", 0));
         Assert.Equal(7, WelbeVel.iCloud.iCloudGameSaving.GetInt("missing", 7));
 
-        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
-        WelbeVel.iCloud.iCloudGameSaving.SetInt("coins", 43);
-        WelbeVel.iCloud.iCloudGameSaving.SaveData();
-        Do("wait 0.2");
-        Restart(Directory.CreateTempSubdirectory("game-data").FullName);
-        Do("wait 0.2");
-        Assert.Equal(43, WelbeVel.iCloud.iCloudGameSaving.GetInt("coins", 0));
-
+        // a save asked for before the cloud has answered, with a saved game there and with none
+        SaveBeforeTheCloudAnswersAndReadItBack(43);
         cloud = Path.Combine(data, "empty-cloud");
+        SaveBeforeTheCloudAnswersAndReadItBack(44);
+    }
+
+    void SaveBeforeTheCloudAnswersAndReadItBack(int coins)
+    {
         Restart(Directory.CreateTempSubdirectory("game-data").FullName);
-        WelbeVel.iCloud.iCloudGameSaving.SetInt("coins", 44);
+        WelbeVel.iCloud.iCloudGameSaving.SetInt("coins", coins);
         WelbeVel.iCloud.iCloudGameSaving.SaveData();
         Do("wait 0.2");
         Restart(Directory.CreateTempSubdirectory("game-data").FullName);
         Do("wait 0.2");
-        Assert.Equal(44, WelbeVel.iCloud.iCloudGameSaving.GetInt("coins", 0));
+        Assert.Equal(coins, WelbeVel.iCloud.iCloudGameSaving.GetInt("coins", 0));
     }
 }
