@@ -235,13 +235,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return _parent == null ? localPosition : _parent.rotation * Vector3.Scale(_parent.lossyScale, localPosition) + _parent.position; }
-            set
-            {
-                if (_parent == null) { localPosition = value; return; }
-                Vector3 s = _parent.lossyScale;
-                Vector3 l = Quaternion.Inverse(_parent.rotation) * (value - _parent.position);
-                localPosition = new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
-            }
+            set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         public Vector3 InverseTransformPoint(Vector3 point)
