@@ -4,8 +4,6 @@ using WelbeVel;
 
 public class GetFreeCointButton : MonoBehaviour, IPointerClickHandler
 {
-    private static System.Action acr;
-
     public void OnPointerClick(PointerEventData eventData)
     {
         WelbeVel.Singleton<VideoAdHandler>.instance.ShowAdvertisement(delegate

@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class HideOnIOS : MonoBehaviour
 {
-    public HideOnIOS()
-    {
-
-    }
-
     private void Start()
     {
         Validate();

@@ -10,7 +10,6 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
 
     [HideInInspector]
     public Button lastActive;
-    private static System.Action cachedCallback = null;
 
     private void Awake()
     {

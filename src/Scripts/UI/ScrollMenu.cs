@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 public class ScrollMenu : MonoBehaviour
 {
-    public ScrollMenu() { }
-
     /// <summary>
     /// Create 'totalRows' rows in the scrolllist
     /// </summary>
