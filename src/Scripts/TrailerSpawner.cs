@@ -10,7 +10,7 @@ public class TrailerSpawner : MonoBehaviour
     {
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != 1)
         {
-            GameObject t = (GameObject)Object.Instantiate(trailer, spawnPoint.position, transform.rotation);
+            GameObject t = Object.Instantiate(trailer, spawnPoint.position, transform.rotation);
             HingeJoint joint = GetComponent<HingeJoint>();
             joint.connectedBody = t.GetComponent<Rigidbody>();
             joint.connectedAnchor = t.transform.InverseTransformPoint(spawnPoint.position);

@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour {
         freeRideSpawns[i].transform.parent.gameObject.SetActive(false);
       }
     }
-    GameManager.instance.currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], playerSpawn.transform.position, playerSpawn.transform.rotation) as CarPlayer;
+    GameManager.instance.currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], playerSpawn.transform.position, playerSpawn.transform.rotation);
     GameManager.instance.currentCar.SetCamera();
   }
 

@@ -51,8 +51,7 @@ public class LevelManager : Singleton<LevelManager> {
 
 
     float referenceScore = currentMission.recordTime * currentMission.scoreFactor;
-    float li = currentTime;
-    float diff = li - currentMission.recordTime;
+    float diff = currentTime - currentMission.recordTime;
     Debug.Log("Diff: " + diff);
 
     float score = diff * currentMission.scoreFactor;
@@ -91,8 +90,6 @@ public class LevelManager : Singleton<LevelManager> {
           levelRecords[level + 1].missionRecord[0].interactable = true;
         }
 
-        //conveting the type of the score of the missions to float for the leaderboard
-        float f = GetLevelRecord(level);
         if(totalScore > levelRecords[level].levelRecord) {
           levelRecords[level].levelRecord = totalScore;
           Social.ReportScore(totalScore, SocialManager.instance.GetLeaderBoardID(GameData.instance.highScorePrefix + level.ToString()), SaveHighScore);

@@ -31,6 +31,6 @@ public class MissionCompletedMenu : MonoBehaviour , IMenuActive
 
         stars.stopAt = value;
 
-        DOVirtual.DelayedCall(1f, new TweenCallback(stars.StartCountDown), true);
+        DOVirtual.DelayedCall(1f, stars.StartCountDown, true);
     }
 }

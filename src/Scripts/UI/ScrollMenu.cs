@@ -59,7 +59,7 @@ public class ScrollMenu : MonoBehaviour
 
     public T CreateRow<T>(T rowObject,float offset,int index,ScrollRect scrollRect,Color[] rowBackGroundColors) where T : RowMenuItem
     {
-        T t = (T)Object.Instantiate(rowObject);
+        T t = Object.Instantiate(rowObject);
 
         t.transform.SetParent(scrollRect.content);
 

@@ -58,7 +58,7 @@ public class BonusLevelManager : MonoBehaviour
 
 		}
 
-     currentCar = ((GameObject)Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber].gameObject, spawnPoint.transform.position, spawnPoint.transform.rotation)).GetComponent<CarPlayer>();  // SPAWN THE PLAYER NOW!!!!!!				
+     currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber].gameObject, spawnPoint.transform.position, spawnPoint.transform.rotation).GetComponent<CarPlayer>();  // SPAWN THE PLAYER NOW!!!!!!				
       currentCar.SetCamera();
 
 	}

@@ -96,7 +96,7 @@ public class CarStuntDetection : MonoBehaviour
     {
         if (stuntText == null)
         {
-            stuntText = Instantiate(GameHud.instance.stuntText) as Text;
+            stuntText = Instantiate(GameHud.instance.stuntText);
         }
 
         stuntText.transform.SetParent(GameHud.instance.transform);

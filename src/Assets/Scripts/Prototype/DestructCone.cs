@@ -87,7 +87,7 @@ public class DestructCone : Destructible
     void GoDown()
     {
         isUp = !isUp;
-        tween = warningIcon.transform.DOMove(new Vector3(startPos.x, startPos.y, startPos.z), animMoveTime).SetEase(Ease.OutBounce).OnComplete(ResetIcon).OnStart(() =>
+        tween = warningIcon.transform.DOMove(startPos, animMoveTime).SetEase(Ease.OutBounce).OnComplete(ResetIcon).OnStart(() =>
         {
             warningIcon.DOScale(0, animMoveTime);
         });
@@ -102,7 +102,7 @@ public class DestructCone : Destructible
                 iconHolder.gameObject.SetActive(true);
                 if (!isUp)
                 {
-                    tween = warningIcon.transform.DOMove(new Vector3(endPos.x, endPos.y, endPos.z), animMoveTime).SetEase(Ease.OutBounce).OnStart(() =>
+                    tween = warningIcon.transform.DOMove(endPos, animMoveTime).SetEase(Ease.OutBounce).OnStart(() =>
                     {
                         isUp = true;
                         warningIcon.DOScale(.2f, animMoveTime);

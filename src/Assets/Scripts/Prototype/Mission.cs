@@ -48,7 +48,7 @@ public class Mission : MonoBehaviour {
         {
             Destroy(GameManager.instance.currentCar.gameObject);
         }
-        GameManager.instance.currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], spawnPoint.transform.position, spawnPoint.transform.rotation) as CarPlayer;
+        GameManager.instance.currentCar = Instantiate(GameData.instance.cars[GameData.instance.currentCarNumber], spawnPoint.transform.position, spawnPoint.transform.rotation);
         GameManager.instance.currentCar.SetCamera();
     }
 
