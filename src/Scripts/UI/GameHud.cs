@@ -230,7 +230,7 @@ public class GameHud : MonoBehaviour
 
     private void ShowNitroFillPopup() 
     {
-        if (IsShowingPopup) return;;
+        if (IsShowingPopup) return;
 
         IsShowingPopup = true;
 

@@ -23,11 +23,11 @@ public class GearShift : MonoBehaviour
         GameManager.instance.carChanged = SetGearShift;
     }
 
-    void SetGearShift(CarPlayer CarController)
+    void SetGearShift(CarPlayer car)
     {
-        if (CarController != null)
+        if (car != null)
         {
-            CarController.axisCarController.GearChanged = CarGearChanged;
+            car.axisCarController.GearChanged = CarGearChanged;
         }
     }
 
@@ -107,10 +107,10 @@ public class GearShift : MonoBehaviour
         if (GameManager.instance == null) return;
         if (GameManager.instance.currentCar == null) return;
 
-        AxisCarController ccd = GameManager.instance.currentCar.axisCarController;
-        if (ccd != null && ccd.inputGear != value)
+        AxisCarController carController = GameManager.instance.currentCar.axisCarController;
+        if (carController != null && carController.inputGear != value)
         {
-            ccd.inputGear = value;
+            carController.inputGear = value;
             AchievementsManager.instance.ProgressAchievement(AchievementsManager.AchievementsType.SwitchGear, 1);
         }
     }

@@ -113,7 +113,7 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
                                 }
                                 else
                                 {
-                                    levels[i].bonusTwo.interactable = false; ;
+                                    levels[i].bonusTwo.interactable = false;
                                 }
                             }
                         }
@@ -128,7 +128,7 @@ public class MissionSelectMenu : MonoBehaviour, IMenuActive
                             }
                             else
                             {
-                                levels[i].bonusTwo.interactable = false; ;
+                                levels[i].bonusTwo.interactable = false;
                             }
                         }
                     }

@@ -27,14 +27,14 @@ public class SteeringWheelUI : MonoBehaviour, IPointerDownHandler,IPointerUpHand
     public void SetSteerInput() {
         float carSpeed = GetSpeed();
 
-        float m = maximumSteeringAngle;
-        float p = Mathf.Clamp(carSpeed / 60, 0, 1);
-        float q = 100;
+        float steeringAngle = maximumSteeringAngle;
+        float speedFactor = Mathf.Clamp(carSpeed / 60, 0, 1);
+        float minimumSteeringAngle = 100;
 
-        m = m - ((m - q) * p);
+        steeringAngle = steeringAngle - ((steeringAngle - minimumSteeringAngle) * speedFactor);
 
        
-        float angle = Mathf.Clamp(wheelAngle / m, -1f, 1f);
+        float angle = Mathf.Clamp(wheelAngle / steeringAngle, -1f, 1f);
         float Sign = Mathf.Sign(angle);
          
         UpdateSteerInput(inputModifier.Evaluate(angle * Sign) * Sign);

@@ -60,19 +60,19 @@ public class TimerUI : MonoBehaviour {
         if (input < 0)
             input = 0;
 
-        int mins;
+        int seconds;
 
-        int hours = Mathf.FloorToInt(input / 60);
-        mins = Mathf.FloorToInt(input - hours*60);
-        int secs = Mathf.FloorToInt(input*60 % 60);
+        int minutes = Mathf.FloorToInt(input / 60);
+        seconds = Mathf.FloorToInt(input - minutes*60);
+        int sixtieths = Mathf.FloorToInt(input*60 % 60);
 
         string time_text;
 
-        time_text = hours < 10 ? "0" + hours.ToString() : hours.ToString();
+        time_text = minutes < 10 ? "0" + minutes.ToString() : minutes.ToString();
         time_text += ":";
-        time_text += mins < 10 ? "0" + mins.ToString() : mins.ToString();
+        time_text += seconds < 10 ? "0" + seconds.ToString() : seconds.ToString();
         time_text += ":";
-        time_text += secs < 10 ? "0" + secs.ToString() : secs.ToString();
+        time_text += sixtieths < 10 ? "0" + sixtieths.ToString() : sixtieths.ToString();
 
         return time_text;
     }

@@ -62,10 +62,10 @@ public class CarStuntDetection : MonoBehaviour
     {
         Axles axles = GetComponent<Axles>();
 
-        bool x = axles.frontAxle.leftWheel.onGroundDown;
-        bool x1 = axles.frontAxle.rightWheel.onGroundDown;
-        bool y = (axles.rearAxle.leftWheel.onGroundDown);
-        bool y1 = (axles.rearAxle.rightWheel.onGroundDown);
+        bool frontLeftOnGround = axles.frontAxle.leftWheel.onGroundDown;
+        bool frontRightOnGround = axles.frontAxle.rightWheel.onGroundDown;
+        bool rearLeftOnGround = axles.rearAxle.leftWheel.onGroundDown;
+        bool rearRightOnGround = axles.rearAxle.rightWheel.onGroundDown;
 
 
         if (didStunt)
@@ -79,7 +79,7 @@ public class CarStuntDetection : MonoBehaviour
             }
         }
 
-        if (!x && !x1 && !y && !y1)
+        if (!frontLeftOnGround && !frontRightOnGround && !rearLeftOnGround && !rearRightOnGround)
         {
             didStunt = true;
             timer = timerWait;

@@ -40,9 +40,9 @@ namespace WelbeVel.StuntObjects
         {
             if (coll.gameObject.tag == "Car_Coll" && rotating == true)
             {
-                var bounceforce = GameManager.instance.currentCar.carRigidbody;
+                var carRigidbody = GameManager.instance.currentCar.carRigidbody;
 
-                if (bounceforce != null)
+                if (carRigidbody != null)
                 {
                     foreach (ContactPoint contact in coll.contacts)
                     {
@@ -50,7 +50,7 @@ namespace WelbeVel.StuntObjects
                         Vector3 dir = coll.gameObject.transform.position - p;
 
                         Debug.Log(dir);
-                        bounceforce.AddForce(dir.normalized * 1000f, ForceMode.Acceleration);
+                        carRigidbody.AddForce(dir.normalized * 1000f, ForceMode.Acceleration);
                     }
                 }
             }
