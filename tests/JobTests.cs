@@ -24,7 +24,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02EscapeShowsTheQuitMenuAndQuitSavesTheGame()
+    public void EscapeShowsTheQuitMenuAndQuitSavesTheGame()
     {
         Do("wait 3", "click PlayButton");
         Assert.Equal("Missions", Shown("text MenuTitle"));
@@ -39,7 +39,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03MissionSelectOpensOnlyUnlockedMissions()
+    public void MissionSelectOpensOnlyUnlockedMissions()
     {
         Do("wait 3", "click PlayButton");
         Assert.Equal("", Shown("button Mission1"));
@@ -55,7 +55,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05FailingOffersACoinRewindOrAnAdRewind()
+    public void FailingOffersACoinRewindOrAnAdRewind()
     {
         Do("wait 3");
         StartMission(1);
@@ -76,7 +76,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07AfterTheFifthMissionComesTheBonusLevelThenTheSixth()
+    public void AfterTheFifthMissionComesTheBonusLevelThenTheSixth()
     {
         Do("wait 3");
         CompleteLevelZero(4);
@@ -96,7 +96,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08ControlsSteerTheCarAndTurboSpeedsItUp()
+    public void ControlsSteerTheCarAndTurboSpeedsItUp()
     {
         Do("wait 3");
         StartMission(1);
@@ -119,7 +119,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09GarageBuysTheTruckAndUpgradesItsEngine()
+    public void GarageBuysTheTruckAndUpgradesItsEngine()
     {
         PlayerPrefs.SetInt("engineUpgradesHatch", 5);
         Do("wait 3", "click GarageButton");
@@ -162,7 +162,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11MissionCoinAndInGameAdsReward()
+    public void MissionCoinAndInGameAdsReward()
     {
         Do("wait 3", "click PlayButton", "click MissionCoin1");
         Assert.Equal("Wacht video ad to earn this rewind", Shown("text YesNoText"));
@@ -191,7 +191,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12ASettingsVisitUnlocksTinkererToClaim()
+    public void ASettingsVisitUnlocksTinkererToClaim()
     {
         Do("wait 3", "click SettingsButton", "click SettingsBack", "click AchievementsButton", "wait 0.2");
         Assert.Equal("Tinkerer", Shown("text AchievementName"));
@@ -213,7 +213,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14SettingsAreKeptAndReachTheMixerAndTheControls()
+    public void SettingsAreKeptAndReachTheMixerAndTheControls()
     {
         Do("wait 3", "click SettingsButton", "slide MusicVolume 0.5", "slide SoundVolume 0.2", "click Controls", "click Vibration", "click SettingsBack");
         Restart(data);
@@ -230,7 +230,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15ProgressIsKeptByANewStart()
+    public void ProgressIsKeptByANewStart()
     {
         Do("wait 3", "click SettingsButton", "click SettingsBack", "click AchievementsButton", "wait 0.2", "click Claim", "click AchievementsBack");
         GameData.instance.AddMoney(2000);
@@ -253,7 +253,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16FreePlayOpensAfterFiveMissionsWithoutTimerOrObjectives()
+    public void FreePlayOpensAfterFiveMissionsWithoutTimerOrObjectives()
     {
         Do("wait 3");
         Assert.Equal("off", Shown("button FreeplayButton"));
@@ -274,7 +274,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17BonusLevelPaysForItsStarsOnce()
+    public void BonusLevelPaysForItsStarsOnce()
     {
         Do("wait 3");
         CompleteLevelZero(5);
@@ -293,7 +293,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18DailyRewardAndFreeCoins()
+    public void DailyRewardAndFreeCoins()
     {
         Do("wait 3", "click DailyRewardButton");
         Assert.Equal("500", Shown("text Money"));
@@ -316,7 +316,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19StuntCourseActsOnTheCarAndToggles()
+    public void StuntCourseActsOnTheCarAndToggles()
     {
         Do("wait 3");
         GameData.instance.freePlay = true;
@@ -373,7 +373,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20SocialButtonsAndRatingPrompts()
+    public void SocialButtonsAndRatingPrompts()
     {
         Do("wait 3");
         Assert.Contains("open url: https://www.facebook.com/", Printed(() => Do("click FacebookButton")));
@@ -395,7 +395,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job22EditorToolsGenerateAndArrange()
+    public void EditorToolsGenerateAndArrange()
     {
         Do("wait 3");
         GameObject tree = new GameObject("Tree") { tag = "Tree" };
@@ -419,7 +419,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job23MotionComponentsMoveFrameByFrame()
+    public void MotionComponentsMoveFrameByFrame()
     {
         Do("wait 3");
         var wobble = new GameObject("Wobble").AddComponent<WobbleUI>();
