@@ -47,21 +47,21 @@ public class AchievementsMenu : ScrollMenu, IMenuActive, IMenuInActive {
 
         Debug.Log(" Achievement count : " + Singleton<AchievementsManager>.instance.SyncedAchievements.Count.ToString());
         for (var i = 0; i < Singleton<AchievementsManager>.instance.SyncedAchievements.Count; i++) {
-            var myachievements = Singleton<AchievementsManager>.instance.SyncedAchievements[i];
-            var achievement = myachievements.myAchievement;
+            var syncedAchievement = Singleton<AchievementsManager>.instance.SyncedAchievements[i];
+            var achievement = syncedAchievement.myAchievement;
 
             var _row = CreateRowsIfNotExist(rowObject, rows, i, scrollRect, rowBackGroundColors);
             _row.gameObject.SetActive(true);
 
-            if (myachievements.state == AchievementsManager.AchievementState.UNLOCKED && achievement.rewardClaimed)
+            if (syncedAchievement.state == AchievementsManager.AchievementState.UNLOCKED && achievement.rewardClaimed)
                 _row.SetStarsActive(1f);
-            else if (myachievements.state == AchievementsManager.AchievementState.UNLOCKED) {
+            else if (syncedAchievement.state == AchievementsManager.AchievementState.UNLOCKED) {
                 _row.SetStarsActive(0.8f);
             }
             else
                 _row.SetStarsActive(0f);
 
-            if (myachievements.state == AchievementsManager.AchievementState.UNLOCKED && !achievement.rewardClaimed) {
+            if (syncedAchievement.state == AchievementsManager.AchievementState.UNLOCKED && !achievement.rewardClaimed) {
                 _row.SetClaimButtonActive(true);
                 _row.claimButtonActive.onClick.RemoveAllListeners();
                 _row.claimButtonActive.onClick.AddListener(() => { OnClaimClick(achievement, _row); });
@@ -91,14 +91,14 @@ public class AchievementsMenu : ScrollMenu, IMenuActive, IMenuInActive {
         }
     }
 
-    public void OnClaimClick(AchievementsManager.Achievement achievements, AchievementRow row) {
+    public void OnClaimClick(AchievementsManager.Achievement achievement, AchievementRow row) {
         Debug.Log("Achievement Claimed");
 
 
-        Singleton<GameData>.instance.AddMoney(achievements.reward);
+        Singleton<GameData>.instance.AddMoney(achievement.reward);
 
-        achievements.reward = 0;
-        achievements.rewardClaimed = true;
+        achievement.reward = 0;
+        achievement.rewardClaimed = true;
 
 
         row.completed.gameObject.SetActive(false);
@@ -107,7 +107,7 @@ public class AchievementsMenu : ScrollMenu, IMenuActive, IMenuInActive {
 
         row.reward.text = "0";
 
-        achievements.notificationShown = false;
+        achievement.notificationShown = false;
 
         Singleton<AchievementsManager>.instance.Save();
         MenuActive();
