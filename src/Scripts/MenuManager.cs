@@ -133,7 +133,7 @@ namespace WelbeVel.Menus {
 		}
 
 		public void CloseMenu(string name){
-			int index = 0;
+			int index = -1;
 			for(int i = 0; i < menus.Length; i++){
 				if(menus[i].menu.name == name){
 					index = i;
@@ -249,8 +249,7 @@ namespace WelbeVel.Menus {
 			if(menusHistory.Count == 0)
 				return;
 			
-			if(menusHistory[0] == menu)
-				menusHistory.RemoveAt(0);
+			menusHistory.Remove(menu);
 		}
 
 		protected void SetMenuState(Menu menu, bool value){
@@ -268,9 +267,6 @@ namespace WelbeVel.Menus {
 
 				AnalyticsManager.instance.CreateEvent("menus", menu.name);
 			}
-
-			if(menuChanged != null)
-				menuChanged(menu);
 		}
 
 		protected void PlayObjectEffect(ObjectEffect[] objectEffects){
