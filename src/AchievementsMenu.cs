@@ -107,7 +107,7 @@ public class AchievementsMenu : ScrollMenu, IMenuActive, IMenuInActive {
 
         row.reward.text = "0";
 
-        achievement.notificationShown = false;
+        achievement.notificationShown = true;
 
         Singleton<AchievementsManager>.instance.Save();
         MenuActive();

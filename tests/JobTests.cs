@@ -176,7 +176,7 @@ public class JobTests : GameTest
         int money = GameData.instance.totalmoney;
         Do("click DoubleReward", "wait 0.2");
         Assert.Equal(money + 500, GameData.instance.totalmoney);
-        Assert.Equal("750", Shown("text Reward"));
+        Assert.Equal("1,000", Shown("text Reward"));
 
         Do("click CompletedReplay", "wait 3");
         GameManager.instance.currentCar.currentNitro = 0.2f;

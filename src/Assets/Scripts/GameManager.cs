@@ -275,6 +275,6 @@ public class GameManager : MonoBehaviour {
   public void RewardVideo() {
     GameData.instance.AddMoney(currentMissions.reward);
     MissionCompletedMenu menu = MenuManager.instance.menus[GameFinishMenuName].menu.GetComponent<MissionCompletedMenu>();
-    menu.reward.text = UtilityFunctions.ConvertToMoney((int)(currentMissions.reward * 1.5f));
+    menu.reward.text = UtilityFunctions.ConvertToMoney(currentMissions.reward * 2);
   }
 }
