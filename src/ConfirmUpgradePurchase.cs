@@ -34,7 +34,7 @@ public class ConfirmUpgradePurchase : MonoBehaviour {
     }
 
     void OnDisable() {
-        yesButton.onClick.RemoveListener(Disable);
+        noButton.onClick.RemoveListener(Disable);
         yesButton.onClick.RemoveListener( OnPurchase );
 
         buyUpgrade = null;

@@ -28,6 +28,7 @@ public class FreeCoinButton : MonoBehaviour, IPointerClickHandler {
     }
 
     void OnDisable() {
+        transform.DOKill();
         clicked = false;
         transform.localScale = size;
     }

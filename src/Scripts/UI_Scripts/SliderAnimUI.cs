@@ -22,10 +22,10 @@ public class SliderAnimUI : MonoBehaviour {
         if (text != null)
             text.text = Mathf.Round(value).ToString();
 
-        if (slider != null)
+        if (slider != null) {
             slider.maxValue = value;
-
-        sliderUpdate(value);
+            sliderUpdate(value);
+        }
     }
            
     public void SetValue(float value) {
