@@ -155,7 +155,7 @@ namespace WelbeVel.iCloud
 		}
 		public static void SetString(string key, string Value)
 		{
-			SetData(key, System.Text.Encoding.ASCII.GetBytes(Value), DataType.String);
+			SetData(key, System.Text.Encoding.UTF8.GetBytes(Value), DataType.String);
 		}
 		public static void SetObject(string key, object Value)
 		{
@@ -223,7 +223,7 @@ namespace WelbeVel.iCloud
 					DataInfo data = instance.localdata[key];
 
 					if (data.DataType == DataType.String)
-						return System.Text.Encoding.ASCII.GetString(data.value);
+						return System.Text.Encoding.UTF8.GetString(data.value);
 				}
 				catch
 				{
@@ -298,10 +298,12 @@ namespace WelbeVel.iCloud
 			{
 				try
 				{
-					FileStream file = File.Open(Application.persistentDataPath + "/" + saveFileName, FileMode.Open);
-					BinaryFormatter bf = new BinaryFormatter();
-					localdata = (Dictionary<string, DataInfo>)bf.Deserialize(file) ?? localdata ?? new Dictionary<string, DataInfo>();
-					file.Close();
+					using (FileStream file = File.Open(Application.persistentDataPath + "/" + saveFileName, FileMode.Open))
+					{
+						BinaryFormatter bf = new BinaryFormatter();
+						localdata = (Dictionary<string, DataInfo>)bf.Deserialize(file) ?? localdata ?? new Dictionary<string, DataInfo>();
+						file.Close();
+					}
 				}
 				catch
 				{
