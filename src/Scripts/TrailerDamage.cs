@@ -14,6 +14,7 @@ public class TrailerDamage : MonoBehaviour
         if (!gotDamage && collision.gameObject.tag != "Car")
         {
             gotDamage = true;
+            damageTimer = damageInterval;
             GameManager.instance.currentCar.SetDamage(1);
 
         }

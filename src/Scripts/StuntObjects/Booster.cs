@@ -49,7 +49,8 @@ namespace WelbeVel.StuntObjects{
 		//Gets the rotation of the booster
 		rotation = Object.transform.eulerAngles.y;
 
-		player = other.GetComponentInParent<Rigidbody>().gameObject;
+		Rigidbody body = other.GetComponentInParent<Rigidbody>();
+		player = body != null ? body.gameObject : null;
 
 		if(player == null)
 			return;

@@ -180,6 +180,16 @@ public class CarPlayer : MonoBehaviour
 
     void Update()
     {
+        if (gotDamage)
+        {
+            damageTimer -= Time.deltaTime;
+            if (damageTimer <= 0)
+            {
+                damageTimer = damageInterval;
+                gotDamage = false;
+            }
+        }
+
         if (doVibrate)
         {
             vibrateTime = 0;

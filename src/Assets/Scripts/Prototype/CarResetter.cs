@@ -38,8 +38,8 @@ public class CarResetter : MonoBehaviour
     void Start () {
         _rigidBody = GetComponent<Rigidbody>();
 
-        _originalRotX = transform.rotation.x;
-        _originalRotZ = transform.rotation.z;
+        _originalRotX = transform.eulerAngles.x;
+        _originalRotZ = transform.eulerAngles.z;
     }
 
     private void Update()

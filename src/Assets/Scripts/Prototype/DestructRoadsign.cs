@@ -15,6 +15,7 @@ public class DestructRoadsign : Destructible
         if(lightObject == null && transform.childCount > 0 && transform.GetChild(0).childCount > 0)
         {
             lightObject = transform.GetChild(0).GetChild(0).gameObject;
+            lightObject.SetActive(lightActive);
         }
     }
 
